@@ -1,0 +1,20 @@
+using System.Net.Http.Headers;
+using System.Web.Http;
+
+namespace Eshopping
+{
+    public static class WebApiConfig
+    {
+        public static void Register(HttpConfiguration config)
+        {
+            // Web API routes
+            config.Routes.MapHttpRoute(
+                name: "DefaultApi",
+                routeTemplate: "api/{controller}/{id}",
+                defaults: new { id = RouteParameter.Optional }
+            );
+
+
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Data.Services.Client;
+using System.Text;
+using AuthenticationProvider;
+
+namespace eShopping.Business
+{
+    public static class GlobalObjects
+    {
+        /// <summary>
+        /// One context shared by every repository, so tracked entities and pending changes are
+        /// shared across them.
+        /// </summary>
+        public static DataServiceContext DbSContext;
+
+        static GlobalObjects()
+        {
+            DbSContext = new DataServiceContext(CommonVariables.DbServiceUrl);
+            // The handler runs before every request, so each one carries the Authorization header.
+            DbSContext.SendingRequest += OnSendingRequest;
+        }
+
+        internal static void OnSendingRequest(object sender, SendingRequestEventArgs e)
+        {
+            // Built on every request: the two encrypted parts joined by a colon, then Base64
+            // encoded as basic authentication expects.
+            string user = Encryption.EncryptString("<service-user>") + ":" + Encryption.EncryptString("<service-password>");
+            byte[] data = Encoding.ASCII.GetBytes(user);
+            string authenticationToken = Convert.ToBase64String(data);
+
+            e.RequestHeaders.Add("Authorization", "Basic " + authenticationToken);
+        }
+    }
+}

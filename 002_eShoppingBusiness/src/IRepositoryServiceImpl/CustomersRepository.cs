@@ -1,0 +1,87 @@
+using System;
+using System.Data.Services.Client;
+using System.Linq;
+using eShopping.Business.IRepository;
+using eShopping.Entities.Entities;
+
+namespace eShopping.Business.IRepositoryServiceImpl
+{
+    public class CustomersRepository : ICustomersRepository
+    {
+        public IQueryable<Customer> Customers
+        {
+            // Each read builds a fresh query; nothing is fetched until it is enumerated, and each
+            // enumeration calls the service again.
+            get { return getCustomers(); }
+        }
+
+        private IQueryable<Customer> getCustomers()
+        {
+            // The orderby is sent to the service as part of the query, so customers arrive already
+            // sorted by ContactName.
+            IOrderedQueryable<Customer> result =
+                from x in GlobalObjects.DbSContext.CreateQuery<Customer>(CommonVariables.CustomerEntitySet)
+                orderby x.ContactName
+                select x;
+            return result;
+        }
+
+        #region Implementation of ICustomersRepository
+
+        public IQueryable<Order> GetOrders(string customerID)
+        {
+            DataServiceQuery<Order> cmd = GlobalObjects.DbSContext.CreateQuery<Order>(
+                CommonVariables.OrdersEntitySet);
+            // The filter goes into the request; an unknown ID gives an empty sequence, not an
+            // error.
+            IQueryable<Order> result =
+                from x in cmd
+                where x.CustomerID == customerID
+                select x;
+            return result;
+        }
+
+        #endregion
+
+        #region Implementation of IRepository<Customer>
+
+        public Customer GetObject(string Id)
+        {
+            DataServiceQuery<Customer> cmd = GlobalObjects.DbSContext.CreateQuery<Customer>(
+                CommonVariables.CustomerEntitySet);
+            // SingleOrDefault returns null when no customer matches and throws if more than one
+            // does.
+            Customer result = (from x in cmd
+                      where x.CustomerID == Id
+                      select x).SingleOrDefault();
+            return result;
+        }
+
+        public void AddObject(Customer obj)
+        {
+            // The customer is only tracked by the shared context; nothing reaches the service
+            // until SaveChanges.
+            GlobalObjects.DbSContext.AddObject(CommonVariables.CustomerEntitySet, obj);
+        }
+
+        public void DeleteObject(Customer obj)
+        {
+            // obj must already be tracked by the shared context.
+            GlobalObjects.DbSContext.DeleteObject(obj);
+        }
+
+        public void UpdateObject(Customer obj)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void SaveChanges()
+        {
+            // Sends every pending change in the shared context, including changes made through
+            // other repositories.
+            GlobalObjects.DbSContext.SaveChanges();
+        }
+
+        #endregion
+    }
+}
