@@ -22,6 +22,11 @@ namespace eShopping.Business
             get { return "Orders"; }
         }
 
+        public static string ProductsEntitySet
+        {
+            get { return "Products"; }
+        }
+
         /// <summary>
         /// Read and converted from the "n-tier" app setting on every access, so config changes are
         /// picked up.

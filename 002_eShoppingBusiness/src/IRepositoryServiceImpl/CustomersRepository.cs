@@ -72,7 +72,8 @@ namespace eShopping.Business.IRepositoryServiceImpl
 
         public void UpdateObject(Customer obj)
         {
-            throw new NotImplementedException();
+            // obj must already be tracked by the shared context; it is sent on SaveChanges.
+            GlobalObjects.DbSContext.UpdateObject(obj);
         }
 
         public void SaveChanges()

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
 using eShopping.Business.IRepository;
+using eShopping.Common;
 using eShopping.Entities.Entities;
 
 namespace eShopping.Business.IRepositoryServiceImpl
 {
     /// <summary>
-    /// Every member throws NotImplementedException, so any caller gets an exception on first use
-    /// rather than empty data or a silent no-op.
+    /// Reads and writes orders through the shared context of GlobalObjects, like CustomersRepository.
     /// </summary>
     public class OrdersRepository : IOrdersRepository
     {
@@ -15,7 +15,7 @@ namespace eShopping.Business.IRepositoryServiceImpl
 
         public IQueryable<Order> Orders
         {
-            get { throw new NotImplementedException(); }
+            get { return GlobalObjects.DbSContext.CreateQuery<Order>(CommonVariables.OrdersEntitySet); }
         }
 
         #endregion
@@ -24,27 +24,30 @@ namespace eShopping.Business.IRepositoryServiceImpl
 
         public Order GetObject(string Id)
         {
-            throw new NotImplementedException();
+            int id = CommonFunctions.To<int>(Id);
+            return (from x in Orders
+                    where x.OrderID == id
+                    select x).SingleOrDefault();
         }
 
         public void AddObject(Order obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.AddObject(CommonVariables.OrdersEntitySet, obj);
         }
 
         public void DeleteObject(Order obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.DeleteObject(obj);
         }
 
         public void UpdateObject(Order obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.UpdateObject(obj);
         }
 
         public void SaveChanges()
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.SaveChanges();
         }
 
         #endregion

@@ -1,13 +1,13 @@
 using System;
 using System.Linq;
 using eShopping.Business.IRepository;
+using eShopping.Common;
 using eShopping.Entities.Entities;
 
 namespace eShopping.Business.IRepositoryServiceImpl
 {
     /// <summary>
-    /// Every member throws NotImplementedException, so any caller gets an exception on first use
-    /// rather than empty data or a silent no-op.
+    /// Reads and writes products through the shared context of GlobalObjects, like CustomersRepository.
     /// </summary>
     public class ProductsRepository : IProductsRepository
     {
@@ -15,7 +15,7 @@ namespace eShopping.Business.IRepositoryServiceImpl
 
         public IQueryable<Product> Product
         {
-            get { throw new NotImplementedException(); }
+            get { return GlobalObjects.DbSContext.CreateQuery<Product>(CommonVariables.ProductsEntitySet); }
         }
 
         #endregion
@@ -24,27 +24,30 @@ namespace eShopping.Business.IRepositoryServiceImpl
 
         public Product GetObject(string Id)
         {
-            throw new NotImplementedException();
+            int id = CommonFunctions.To<int>(Id);
+            return (from x in Product
+                    where x.ProductID == id
+                    select x).SingleOrDefault();
         }
 
         public void AddObject(Product obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.AddObject(CommonVariables.ProductsEntitySet, obj);
         }
 
         public void DeleteObject(Product obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.DeleteObject(obj);
         }
 
         public void UpdateObject(Product obj)
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.UpdateObject(obj);
         }
 
         public void SaveChanges()
         {
-            throw new NotImplementedException();
+            GlobalObjects.DbSContext.SaveChanges();
         }
 
         #endregion

@@ -1,0 +1,18 @@
+using System;
+using System.Globalization;
+
+namespace eShopping.Common
+{
+    public static class CommonFunctions
+    {
+        /// <summary>
+        /// The value converted to T; default(T) when the value is missing.
+        /// </summary>
+        public static T To<T>(object value)
+        {
+            if (value == null)
+                return default(T);
+            return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Configuration;
+using System.Data.Services;
+using System.Threading;
+
+namespace eShopping.eShoppingDB
+{
+    static class Program
+    {
+        /// <summary>
+        /// Opens the data service on its configured address and serves it until the process is stopped.
+        /// </summary>
+        static void Main()
+        {
+            var address = new Uri(ConfigurationManager.AppSettings["service-address"]);
+            var host = new DataServiceHost(typeof(DataService), new[] { address });
+            host.Open();
+            Console.WriteLine("Serving " + address);
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
