@@ -19,6 +19,36 @@ db)
   done ;;
 build)
   dotnet build eShopping.slnx ;;
+shop)
+  site=$here/001_Eshopping/src
+  cat > "$TMPDIR/nginx.conf" <<CONF
+daemon off;
+pid $TMPDIR/nginx.pid;
+events {}
+http {
+  server {
+    listen 8080;
+    root $site;
+    location / {
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param PATH_INFO "";
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_pass 127.0.0.1:9071;
+    }
+  }
+}
+CONF
+  fastcgi-mono-server4 /applications=/:"$site"/ /socket=tcp:127.0.0.1:9071 &
+  exec nginx -c "$TMPDIR/nginx.conf" ;;
+test)
+  "$0" build
+  setsid "$0" shop > obj/shop.log 2>&1 &
+  shop=$!
+  for i in $(seq 120); do curl -sf -o /dev/null localhost:8080/ && break; sleep 1; done
+  status=0
+  mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe tests/bin/Debug/Tests.dll || status=$?
+  kill -- -$shop
+  exit $status ;;
 service)
   exec mono 003_eShoppingeShoppingDB/src/bin/Debug/eShoppingDB.exe ;;
 example)

@@ -35,6 +35,7 @@ namespace Eshopping.Controllers
             ViewBag.Category = list;
             return View();
         }
+        [ValidateInput(false)]
         public ActionResult SignIn(string Email,string Password)
         {
             List<Category> list = repo.Get();

@@ -44,7 +44,7 @@ namespace Eshopping.Models
         {
             // Marks every property of the account as modified, so the whole row is written back,
             // not just changed fields.
-            de.Entry(a).State = System.Data.EntityState.Modified;
+            de.Entry(a).State = System.Data.Entity.EntityState.Modified;
             de.SaveChanges();
         }
 

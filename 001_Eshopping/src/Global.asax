@@ -1,0 +1,1 @@
+<%@ Application Inherits="Eshopping.MvcApplication" Language="C#" %>

@@ -1,0 +1,16 @@
+namespace Eshopping.Models
+{
+    public class Cart
+    {
+        public int Id { get; set; }
+        public int ItemId { get; set; }
+        public int AccountID { get; set; }
+        public string Name { get; set; }
+        public string Image { get; set; }
+        public int Quantity { get; set; }
+        /// <summary>
+        /// The item's price times the quantity.
+        /// </summary>
+        public int Price { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Eshopping.Models
+{
+    public class Category
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+}

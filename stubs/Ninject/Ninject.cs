@@ -1,0 +1,158 @@
+// Stand-in for Ninject, Ninject.Web.Common and Ninject's MVC integration, which no package registry here
+// serves: a kernel of bindings that builds objects through their largest constructor, a bootstrapper that
+// hands MVC a dependency resolver over that kernel, and the http modules that NinjectWebCommon registers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace Ninject
+{
+    public interface IContext
+    {
+        IKernel Kernel { get; }
+    }
+
+    public interface IKernel : IDisposable
+    {
+        BindingSyntax<T> Bind<T>();
+        object TryGet(Type service);
+        IEnumerable<object> GetAll(Type service);
+    }
+
+    public class BindingSyntax<T>
+    {
+        readonly StandardKernel kernel;
+
+        internal BindingSyntax(StandardKernel kernel)
+        {
+            this.kernel = kernel;
+        }
+
+        public void To<TImplementation>() where TImplementation : T
+        {
+            kernel.Add(typeof(T), () => kernel.Create(typeof(TImplementation)));
+        }
+
+        public void ToMethod(Func<IContext, T> method)
+        {
+            kernel.Add(typeof(T), () => method(kernel));
+        }
+    }
+
+    public class StandardKernel : IKernel, IContext
+    {
+        readonly Dictionary<Type, List<Func<object>>> bindings = new Dictionary<Type, List<Func<object>>>();
+
+        public IKernel Kernel
+        {
+            get { return this; }
+        }
+
+        public BindingSyntax<T> Bind<T>()
+        {
+            return new BindingSyntax<T>(this);
+        }
+
+        internal void Add(Type service, Func<object> create)
+        {
+            if (!bindings.ContainsKey(service))
+                bindings[service] = new List<Func<object>>();
+            bindings[service].Add(create);
+        }
+
+        /// <summary>
+        /// The first binding's object; an unbound class is built itself; null for an unbound interface.
+        /// </summary>
+        public object TryGet(Type service)
+        {
+            if (bindings.ContainsKey(service))
+                return bindings[service][0]();
+            return service.IsAbstract || service.IsInterface ? null : Create(service);
+        }
+
+        public IEnumerable<object> GetAll(Type service)
+        {
+            return bindings.ContainsKey(service) ? bindings[service].Select(create => create()).ToList() : new List<object>();
+        }
+
+        internal object Create(Type type)
+        {
+            var constructor = type.GetConstructors().OrderByDescending(c => c.GetParameters().Length).First();
+            return constructor.Invoke(constructor.GetParameters().Select(p => TryGet(p.ParameterType)).ToArray());
+        }
+
+        public void Dispose()
+        {
+            bindings.Clear();
+        }
+    }
+}
+
+namespace Ninject.Web.Common
+{
+    public class Bootstrapper : IDependencyResolver
+    {
+        static IKernel kernel;
+
+        public IKernel Kernel
+        {
+            get { return kernel; }
+        }
+
+        public void Initialize(Func<IKernel> createKernel)
+        {
+            kernel = createKernel();
+            DependencyResolver.SetResolver(this);
+        }
+
+        public void ShutDown()
+        {
+            kernel.Dispose();
+        }
+
+        public object GetService(Type serviceType)
+        {
+            return kernel.TryGet(serviceType);
+        }
+
+        public IEnumerable<object> GetServices(Type serviceType)
+        {
+            return kernel.GetAll(serviceType);
+        }
+    }
+
+    /// <summary>
+    /// Nothing here is scoped to a request, so there is nothing to release when one ends.
+    /// </summary>
+    public class OnePerRequestHttpModule : IHttpModule
+    {
+        public virtual void Init(HttpApplication context)
+        {
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    /// <summary>
+    /// The application has no properties to inject.
+    /// </summary>
+    public class HttpApplicationInitializationHttpModule : OnePerRequestHttpModule
+    {
+    }
+
+    /// <summary>
+    /// Starts every http module bound in the kernel with the application.
+    /// </summary>
+    public class NinjectHttpModule : OnePerRequestHttpModule
+    {
+        public override void Init(HttpApplication context)
+        {
+            foreach (IHttpModule module in new Bootstrapper().Kernel.GetAll(typeof(IHttpModule)))
+                module.Init(context);
+        }
+    }
+}
