@@ -1,5 +1,4 @@
 #!/usr/bin/env bash
-# ./run.sh db | build | test | shop | service | example  (see README.md)
 set -e
 cd "$(dirname "$0")"
 here=$PWD
@@ -8,36 +7,18 @@ mkdir -p "$TMPDIR"
 case "$1" in
 db)
   pg_ctlcluster "$(ls /etc/postgresql | head -n 1)" main start 2>/dev/null || true
-  q() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qAt "$@"; }
-  [ -n "$(echo "SELECT 1 FROM pg_roles WHERE rolname = :'role'" | q -v role=eshop)" ] ||
-    echo "CREATE ROLE eshop LOGIN PASSWORD :'pw'" | q -v pw=eshop
+  echo "CREATE ROLE eshop LOGIN PASSWORD :'pw'" | runuser -u postgres -- psql -q -v pw=eshop 2>/dev/null || true
   for pair in eshopping:001_Eshopping/src/App_Data northwind:003_eShoppingeShoppingDB/src/Data; do
-    db=${pair%%:*}
-    [ -n "$(echo "SELECT 1 FROM pg_database WHERE datname = :'db'" | q -v db="$db")" ] && continue
-    echo "CREATE DATABASE :\"db\" OWNER eshop" | q -v db="$db"
-    (cd "${pair#*:}" && PGPASSWORD=eshop psql -h localhost -U eshop -d "$db" -v ON_ERROR_STOP=1 -q -f schema.sql)
+    runuser -u postgres -- createdb -O eshop "${pair%%:*}" 2>/dev/null || continue
+    (cd "${pair#*:}" && PGPASSWORD=eshop psql -h localhost -U eshop -d "${pair%%:*}" -v ON_ERROR_STOP=1 -q -f schema.sql)
   done ;;
 build)
   dotnet build eShopping.slnx ;;
 shop)
   site=$here/001_Eshopping/src
-  cat > "$TMPDIR/nginx.conf" <<CONF
-daemon off;
-pid $TMPDIR/nginx.pid;
-events {}
-http {
-  server {
-    listen 8080;
-    root $site;
-    location / {
-      include /etc/nginx/fastcgi_params;
-      fastcgi_param PATH_INFO "";
-      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
-      fastcgi_pass 127.0.0.1:9071;
-    }
-  }
-}
-CONF
+  echo "daemon off; pid $TMPDIR/nginx.pid; events {} http { server { listen 8080; root $site; location / {
+    include /etc/nginx/fastcgi_params; fastcgi_param PATH_INFO \"\"; fastcgi_pass 127.0.0.1:9071;
+    fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name; } } }" > "$TMPDIR/nginx.conf"
   fastcgi-mono-server4 /applications=/:"$site"/ /socket=tcp:127.0.0.1:9071 &
   exec nginx -c "$TMPDIR/nginx.conf" ;;
 test)
@@ -46,7 +27,7 @@ test)
   shop=$!
   for i in $(seq 120); do curl -sf -o /dev/null localhost:8080/ && break; sleep 1; done
   status=0
-  mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe tests/bin/Debug/Tests.dll || status=$?
+  mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe tests/bin/Debug/Tests.dll -parallel none || status=$?
   kill -- -$shop
   exit $status ;;
 service)

@@ -5,9 +5,6 @@ using eShopping.Entities.Entities;
 
 namespace eShopping.Example
 {
-    /// <summary>
-    /// Runs the business layer against the data service at CommonVariables.DbServiceUrl.
-    /// </summary>
     static class Program
     {
         static void Main()
@@ -16,21 +13,20 @@ namespace eShopping.Example
             foreach (Customer c in customers.Customers)
                 Console.WriteLine("Customer " + c.CustomerID + ": " + c.ContactName);
             foreach (Order o in customers.GetOrders("ALFKI"))
-                Console.WriteLine("Order " + o.OrderID + " of " + o.CustomerID);
+                Console.WriteLine("Order " + o.OrderID + " of ALFKI");
             foreach (Product p in new ProductsRepository().Product)
                 Console.WriteLine("Product " + p.ProductID + ": " + p.ProductName);
 
-            var customer = new Customer { CustomerID = "EXMPL", ContactName = "Example Customer" };
+            var customer = new Customer { CustomerID = "EXMPL", ContactName = "Example" };
             customers.AddObject(customer);
             customers.SaveChanges();
             Console.WriteLine("Added " + customers.GetObject("EXMPL").ContactName);
-            customer.ContactName = "Renamed Customer";
+            customer.ContactName = "Renamed";
             customers.UpdateObject(customer);
             customers.SaveChanges();
-            Console.WriteLine("Updated to " + customer.ContactName);
             customers.DeleteObject(customer);
             customers.SaveChanges();
-            Console.WriteLine("Deleted: " + (customers.GetObject("EXMPL") == null));
+            Console.WriteLine("Updated, then deleted: " + (customers.GetObject("EXMPL") == null));
             Console.WriteLine("n-tier: " + CommonVariables.NTier);
         }
     }

@@ -12,6 +12,16 @@ namespace eShopping.eShoppingDB
     /// </summary>
     public class DataService : DataService<NorthwindEntities>
     {
+        static readonly string ExpectedAuthorization;
+
+        // Read once, on the thread that starts the service.
+        static DataService()
+        {
+            string user = Encryption.EncryptString(ConfigurationManager.AppSettings["service-user"]) + ":"
+                + Encryption.EncryptString(ConfigurationManager.AppSettings["service-password"]);
+            ExpectedAuthorization = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(user));
+        }
+
         public static void InitializeService(DataServiceConfiguration config)
         {
             config.SetEntitySetAccessRule("*", EntitySetRights.All);
@@ -19,10 +29,7 @@ namespace eShopping.eShoppingDB
 
         protected override void OnStartProcessingRequest(ProcessRequestArgs args)
         {
-            string user = Encryption.EncryptString(ConfigurationManager.AppSettings["service-user"]) + ":"
-                + Encryption.EncryptString(ConfigurationManager.AppSettings["service-password"]);
-            string expected = "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes(user));
-            if (args.OperationContext.RequestHeaders["Authorization"] != expected)
+            if (args.OperationContext.RequestHeaders["Authorization"] != ExpectedAuthorization)
                 throw new DataServiceException(401, "Unauthorized");
             base.OnStartProcessingRequest(args);
         }

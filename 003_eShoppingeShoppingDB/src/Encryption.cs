@@ -9,8 +9,7 @@ namespace AuthenticationProvider
         const string Passphrase = "eShopping.AuthenticationProvider";
 
         /// <summary>
-        /// AES with a key made from the passphrase and a zero IV, so the same text always gives the
-        /// same Base64 result and the service can recognise the credentials that a client sends.
+        /// AES with a zero IV: the same text always gives the same Base64 result.
         /// </summary>
         public static string EncryptString(string text)
         {

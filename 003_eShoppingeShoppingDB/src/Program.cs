@@ -7,9 +7,7 @@ namespace eShopping.eShoppingDB
 {
     static class Program
     {
-        /// <summary>
-        /// Opens the data service on its configured address and serves it until the process is stopped.
-        /// </summary>
+        // Serves until the process is stopped.
         static void Main()
         {
             var address = new Uri(ConfigurationManager.AppSettings["service-address"]);

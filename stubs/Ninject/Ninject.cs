@@ -1,6 +1,5 @@
-// Stand-in for Ninject, Ninject.Web.Common and Ninject's MVC integration, which no package registry here
-// serves: a kernel of bindings that builds objects through their largest constructor, a bootstrapper that
-// hands MVC a dependency resolver over that kernel, and the http modules that NinjectWebCommon registers.
+// Stand-in for Ninject, Ninject.Web.Common and its MVC integration (none is served): a kernel of bindings,
+// a bootstrapper that makes it MVC's dependency resolver, and the http modules that NinjectWebCommon registers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +8,6 @@ using System.Web.Mvc;
 
 namespace Ninject
 {
-    public interface IContext
-    {
-        IKernel Kernel { get; }
-    }
-
     public interface IKernel : IDisposable
     {
         BindingSyntax<T> Bind<T>();
@@ -25,35 +19,18 @@ namespace Ninject
     {
         readonly StandardKernel kernel;
 
-        internal BindingSyntax(StandardKernel kernel)
-        {
-            this.kernel = kernel;
-        }
+        internal BindingSyntax(StandardKernel kernel) => this.kernel = kernel;
 
-        public void To<TImplementation>() where TImplementation : T
-        {
-            kernel.Add(typeof(T), () => kernel.Create(typeof(TImplementation)));
-        }
+        public void To<TImplementation>() where TImplementation : T => kernel.Add(typeof(T), () => kernel.Create(typeof(TImplementation)));
 
-        public void ToMethod(Func<IContext, T> method)
-        {
-            kernel.Add(typeof(T), () => method(kernel));
-        }
+        public void ToMethod(Func<IKernel, T> method) => kernel.Add(typeof(T), () => method(kernel));
     }
 
-    public class StandardKernel : IKernel, IContext
+    public class StandardKernel : IKernel
     {
         readonly Dictionary<Type, List<Func<object>>> bindings = new Dictionary<Type, List<Func<object>>>();
 
-        public IKernel Kernel
-        {
-            get { return this; }
-        }
-
-        public BindingSyntax<T> Bind<T>()
-        {
-            return new BindingSyntax<T>(this);
-        }
+        public BindingSyntax<T> Bind<T>() => new BindingSyntax<T>(this);
 
         internal void Add(Type service, Func<object> create)
         {
@@ -65,17 +42,11 @@ namespace Ninject
         /// <summary>
         /// The first binding's object; an unbound class is built itself; null for an unbound interface.
         /// </summary>
-        public object TryGet(Type service)
-        {
-            if (bindings.ContainsKey(service))
-                return bindings[service][0]();
-            return service.IsAbstract || service.IsInterface ? null : Create(service);
-        }
+        public object TryGet(Type service) => bindings.ContainsKey(service) ? bindings[service][0]()
+            : service.IsAbstract || service.IsInterface ? null : Create(service);
 
-        public IEnumerable<object> GetAll(Type service)
-        {
-            return bindings.ContainsKey(service) ? bindings[service].Select(create => create()).ToList() : new List<object>();
-        }
+        public IEnumerable<object> GetAll(Type service) =>
+            bindings.ContainsKey(service) ? bindings[service].Select(create => create()).ToList() : new List<object>();
 
         internal object Create(Type type)
         {
@@ -83,10 +54,7 @@ namespace Ninject
             return constructor.Invoke(constructor.GetParameters().Select(p => TryGet(p.ParameterType)).ToArray());
         }
 
-        public void Dispose()
-        {
-            bindings.Clear();
-        }
+        public void Dispose() => bindings.Clear();
     }
 }
 
@@ -96,10 +64,7 @@ namespace Ninject.Web.Common
     {
         static IKernel kernel;
 
-        public IKernel Kernel
-        {
-            get { return kernel; }
-        }
+        public IKernel Kernel => kernel;
 
         public void Initialize(Func<IKernel> createKernel)
         {
@@ -107,20 +72,11 @@ namespace Ninject.Web.Common
             DependencyResolver.SetResolver(this);
         }
 
-        public void ShutDown()
-        {
-            kernel.Dispose();
-        }
+        public void ShutDown() => kernel.Dispose();
 
-        public object GetService(Type serviceType)
-        {
-            return kernel.TryGet(serviceType);
-        }
+        public object GetService(Type serviceType) => kernel.TryGet(serviceType);
 
-        public IEnumerable<object> GetServices(Type serviceType)
-        {
-            return kernel.GetAll(serviceType);
-        }
+        public IEnumerable<object> GetServices(Type serviceType) => kernel.GetAll(serviceType);
     }
 
     /// <summary>
@@ -128,21 +84,15 @@ namespace Ninject.Web.Common
     /// </summary>
     public class OnePerRequestHttpModule : IHttpModule
     {
-        public virtual void Init(HttpApplication context)
-        {
-        }
+        public virtual void Init(HttpApplication context) { }
 
-        public void Dispose()
-        {
-        }
+        public void Dispose() { }
     }
 
     /// <summary>
     /// The application has no properties to inject.
     /// </summary>
-    public class HttpApplicationInitializationHttpModule : OnePerRequestHttpModule
-    {
-    }
+    public class HttpApplicationInitializationHttpModule : OnePerRequestHttpModule { }
 
     /// <summary>
     /// Starts every http module bound in the kernel with the application.

@@ -1,6 +1,5 @@
-// Stand-in for WebActivatorEx, which no package registry here serves: before the application starts it runs
-// every PreApplicationStartMethod that the site's assemblies name, and their ApplicationShutdownMethods
-// when the application's domain unloads.
+// Stand-in for WebActivatorEx (not served): runs the PreApplicationStartMethods that the site's assemblies
+// name before the application starts, and their ApplicationShutdownMethods when its domain unloads.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -23,24 +22,17 @@ namespace WebActivatorEx
             this.methodName = methodName;
         }
 
-        public void InvokeMethod()
-        {
-            type.GetMethod(methodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
-        }
+        public void InvokeMethod() => type.GetMethod(methodName, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Invoke(null, null);
     }
 
     public sealed class PreApplicationStartMethodAttribute : BaseActivationMethodAttribute
     {
-        public PreApplicationStartMethodAttribute(Type type, string methodName) : base(type, methodName)
-        {
-        }
+        public PreApplicationStartMethodAttribute(Type type, string methodName) : base(type, methodName) { }
     }
 
     public sealed class ApplicationShutdownMethodAttribute : BaseActivationMethodAttribute
     {
-        public ApplicationShutdownMethodAttribute(Type type, string methodName) : base(type, methodName)
-        {
-        }
+        public ApplicationShutdownMethodAttribute(Type type, string methodName) : base(type, methodName) { }
     }
 
     public static class ActivationManager

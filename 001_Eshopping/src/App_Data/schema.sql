@@ -6,3 +6,4 @@ CREATE TABLE dbo."Carts" ("Id" serial PRIMARY KEY, "ItemId" int NOT NULL, "Accou
 CREATE TABLE dbo."WishLists" ("Id" serial PRIMARY KEY, "Name" text, "Price" int NOT NULL, "Description" text, "Category" text, "Image" text, "ItemId" int NOT NULL, "AccountId" int NOT NULL);
 \copy dbo."Categories" ("Name") FROM 'categories.csv' CSV
 \copy dbo."Items" ("Name", "Price", "Description", "Category", "Image") FROM 'items.csv' CSV
+\copy dbo."Accounts" ("Name", "Email", "Password", "Image") FROM 'accounts.csv' CSV

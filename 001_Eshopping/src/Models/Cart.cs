@@ -8,9 +8,6 @@ namespace Eshopping.Models
         public string Name { get; set; }
         public string Image { get; set; }
         public int Quantity { get; set; }
-        /// <summary>
-        /// The item's price times the quantity.
-        /// </summary>
         public int Price { get; set; }
     }
 }

@@ -6,9 +6,6 @@ namespace Eshopping.Models
         public string Name { get; set; }
         public int Price { get; set; }
         public string Description { get; set; }
-        /// <summary>
-        /// The name of the item's category.
-        /// </summary>
         public string Category { get; set; }
         public string Image { get; set; }
     }
