@@ -12,8 +12,6 @@ db)
     runuser -u postgres -- createdb -O eshop "${pair%%:*}" 2>/dev/null || continue
     (cd "${pair#*:}" && PGPASSWORD=eshop psql -h localhost -U eshop -d "${pair%%:*}" -v ON_ERROR_STOP=1 -q -f schema.sql)
   done ;;
-build)
-  dotnet build eShopping.slnx ;;
 shop)
   site=$here/001_Eshopping/src
   echo "daemon off; pid $TMPDIR/nginx.pid; events {} http { server { listen 8080; root $site; location / {
@@ -22,7 +20,7 @@ shop)
   fastcgi-mono-server4 /applications=/:"$site"/ /socket=tcp:127.0.0.1:9071 &
   exec nginx -c "$TMPDIR/nginx.conf" ;;
 test)
-  "$0" build
+  dotnet build eShopping.slnx
   setsid "$0" shop > obj/shop.log 2>&1 &
   shop=$!
   for i in $(seq 120); do curl -sf -o /dev/null localhost:8080/ && break; sleep 1; done
@@ -35,6 +33,6 @@ service)
 example)
   exec mono 002_eShoppingBusiness/example/bin/Debug/Example.exe ;;
 *)
-  echo "usage: $0 db|build|test|shop|service|example" >&2
+  echo "usage: $0 db|test|shop|service|example" >&2
   exit 2 ;;
 esac

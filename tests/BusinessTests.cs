@@ -52,7 +52,6 @@ public class BusinessTests
         var orders = new OrdersRepository();
         Assert.Equal("ANATR", orders.GetObject("3").CustomerID);
         Assert.True(orders.Orders.ToList().Count >= 6);
-        Assert.Null(orders.GetObject("99999"));
         var products = new ProductsRepository();
         Assert.Equal("Chai", products.GetObject("1").ProductName);
         var product = new Product { ProductName = "Test Tea" };

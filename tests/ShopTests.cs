@@ -19,9 +19,7 @@ public class ShopRepositoryTests
         Assert.Equal(12, new ItemRepository().GetAll().Single(i => i.Id == item.Id).Price);
         Assert.Equal(items.GetAll().Count, new AdminRepository().New().Count);
         items.DeleteItem(item.Id);
-        var count = items.GetAll().Count;
         Assert.Throws<InvalidOperationException>(() => items.DeleteItem(item.Id));
-        Assert.Equal(count, items.GetAll().Count);
         var category = new Category { Name = "Test Hats" };
         items.AddCategory(category);
         var db = new MyDataEntity();

@@ -5,9 +5,6 @@ namespace eShopping.Common
 {
     public static class CommonFunctions
     {
-        /// <summary>
-        /// The value converted to T; default(T) when the value is missing.
-        /// </summary>
         public static T To<T>(object value)
         {
             if (value == null)

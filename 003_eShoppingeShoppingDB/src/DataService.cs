@@ -7,8 +7,8 @@ using AuthenticationProvider;
 namespace eShopping.eShoppingDB
 {
     /// <summary>
-    /// Publishes the NorthwindEntities sets over OData to requests that carry the Basic token made from
-    /// the configured service user and password.
+    /// Publishes the NorthwindEntities sets over OData to requests with the Basic token of the
+    /// configured service user.
     /// </summary>
     public class DataService : DataService<NorthwindEntities>
     {

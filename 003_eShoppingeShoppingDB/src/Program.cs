@@ -7,7 +7,6 @@ namespace eShopping.eShoppingDB
 {
     static class Program
     {
-        // Serves until the process is stopped.
         static void Main()
         {
             var address = new Uri(ConfigurationManager.AppSettings["service-address"]);

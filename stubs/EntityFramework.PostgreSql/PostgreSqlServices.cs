@@ -89,7 +89,7 @@ namespace EntityFramework.PostgreSql
                         + string.Join(", ", insert.SetClauses.Select(Value)) + ")" + Returning(insert.Returning);
                 case DbUpdateCommandTree update:
                     return "UPDATE " + From(update.Target) + " SET " + string.Join(", ", update.SetClauses.Select(c => Column(c) + " = " + Value(c)))
-                        + " WHERE " + Sql(update.Predicate) + Returning(update.Returning);
+                        + " WHERE " + Sql(update.Predicate);
                 default:
                     var delete = (DbDeleteCommandTree)tree;
                     return "DELETE FROM " + From(delete.Target) + " WHERE " + Sql(delete.Predicate);

@@ -39,9 +39,6 @@ namespace Ninject
             bindings[service].Add(create);
         }
 
-        /// <summary>
-        /// The first binding's object; an unbound class is built itself; null for an unbound interface.
-        /// </summary>
         public object TryGet(Type service) => bindings.ContainsKey(service) ? bindings[service][0]()
             : service.IsAbstract || service.IsInterface ? null : Create(service);
 
@@ -79,9 +76,7 @@ namespace Ninject.Web.Common
         public IEnumerable<object> GetServices(Type serviceType) => kernel.GetAll(serviceType);
     }
 
-    /// <summary>
-    /// Nothing here is scoped to a request, so there is nothing to release when one ends.
-    /// </summary>
+    // Nothing is scoped to a request, so there is nothing to release when one ends.
     public class OnePerRequestHttpModule : IHttpModule
     {
         public virtual void Init(HttpApplication context) { }
@@ -89,14 +84,8 @@ namespace Ninject.Web.Common
         public void Dispose() { }
     }
 
-    /// <summary>
-    /// The application has no properties to inject.
-    /// </summary>
     public class HttpApplicationInitializationHttpModule : OnePerRequestHttpModule { }
 
-    /// <summary>
-    /// Starts every http module bound in the kernel with the application.
-    /// </summary>
     public class NinjectHttpModule : OnePerRequestHttpModule
     {
         public override void Init(HttpApplication context)

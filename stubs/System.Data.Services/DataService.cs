@@ -1,5 +1,5 @@
 // Stand-in for the server side of WCF Data Services (Mono's is empty, none is served): the members that the
-// data service calls, over an ObjectContext; sets with $filter (eq), $orderby, $top, keys, POST, MERGE/PUT, DELETE.
+// data service calls, over an ObjectContext; sets with $filter (eq), $orderby (ascending), keys, POST, MERGE/PUT, DELETE.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Entity.Core.Metadata.Edm;
@@ -43,9 +43,6 @@ namespace System.Data.Services
         public int StatusCode { get; }
     }
 
-    /// <summary>
-    /// Serves the service type at the first base address, one request at a time.
-    /// </summary>
     public class DataServiceHost
     {
         readonly Type serviceType;
@@ -88,11 +85,9 @@ namespace System.Data.Services
         {
             var request = http.Request;
             var response = http.Response;
-            response.AddHeader("DataServiceVersion", "1.0;");
             try
             {
-                var headers = (WebHeaderCollection)request.Headers;
-                OnStartProcessingRequest(new ProcessRequestArgs { OperationContext = new DataServiceOperationContext { RequestHeaders = headers } });
+                OnStartProcessingRequest(new ProcessRequestArgs { OperationContext = new DataServiceOperationContext { RequestHeaders = (WebHeaderCollection)request.Headers } });
                 // "Customers", "Customers()", "Customers('ALFKI')" or "Orders(10643)"
                 var segment = Uri.UnescapeDataString(request.Url.AbsolutePath).Substring(baseUri.AbsolutePath.Length);
                 var open = segment.IndexOf('(');
@@ -123,17 +118,14 @@ namespace System.Data.Services
                         var filter = request.QueryString["$filter"]?.Split(new[] { " eq " }, 2, StringSplitOptions.None);
                         if (filter != null)
                             query = Where(query, filter[0].Trim(), filter[1].Trim());
-                        var orderby = request.QueryString["$orderby"]?.Split(' ');
+                        var orderby = request.QueryString["$orderby"];
                         if (orderby != null)
                         {
                             var x = Expression.Parameter(type, "x");
-                            var lambda = Expression.Lambda(Expression.Property(x, orderby[0]), x);
-                            query = query.Provider.CreateQuery(Expression.Call(typeof(Queryable), orderby.Length > 1 && orderby[1] == "desc" ? "OrderByDescending" : "OrderBy",
+                            var lambda = Expression.Lambda(Expression.Property(x, orderby), x);
+                            query = query.Provider.CreateQuery(Expression.Call(typeof(Queryable), "OrderBy",
                                 new[] { type, lambda.Body.Type }, query.Expression, Expression.Quote(lambda)));
                         }
-                        var top = request.QueryString["$top"];
-                        if (top != null)
-                            query = query.Provider.CreateQuery(Expression.Call(typeof(Queryable), "Take", new[] { type }, query.Expression, Expression.Constant(int.Parse(top))));
                         Send(response, 200, new XElement(Atom + "feed", new XAttribute(XNamespace.Xmlns + "d", D), new XAttribute(XNamespace.Xmlns + "m", M),
                             ((IEnumerable)query).Cast<object>().ToList().Select(entry)));
                         return;
@@ -161,13 +153,9 @@ namespace System.Data.Services
                     }
                 }
             }
-            catch (DataServiceException e)
-            {
-                Send(response, e.StatusCode, e.Message);
-            }
             catch (Exception e)
             {
-                Send(response, 500, e.GetBaseException().Message);
+                Send(response, (e as DataServiceException)?.StatusCode ?? 500, e.GetBaseException().Message);
             }
         }
 
@@ -188,7 +176,7 @@ namespace System.Data.Services
         static void Send(HttpListenerResponse response, int status, object body)
         {
             response.StatusCode = status;
-            response.ContentType = body is XElement ? "application/atom+xml;charset=utf-8" : "text/plain";
+            response.ContentType = body is XElement ? "application/atom+xml" : "text/plain";
             var bytes = Encoding.UTF8.GetBytes(body?.ToString() ?? "");
             response.OutputStream.Write(bytes, 0, bytes.Length);
             response.Close();

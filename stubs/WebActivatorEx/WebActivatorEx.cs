@@ -10,7 +10,6 @@ using System.Web.Compilation;
 
 namespace WebActivatorEx
 {
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public class BaseActivationMethodAttribute : Attribute
     {
         readonly Type type;

@@ -9,7 +9,6 @@ namespace Eshopping.Models
 
         public void AddCart(int id, int accountId, int Quantity)
         {
-            // Throws InvalidOperationException if the item id does not exist.
             Item i = de.Items.First(x => x.Id == id);
             Cart c = new Cart();
 

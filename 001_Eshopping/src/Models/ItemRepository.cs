@@ -16,7 +16,6 @@ namespace Eshopping.Models
 
         public void DeleteItem(int id)
         {
-            // First throws InvalidOperationException when no item has this id; nothing is deleted.
             Item i = de.Items.First(x => x.Id == id);
             de.Items.Remove(i);
             de.SaveChanges();
@@ -29,7 +28,6 @@ namespace Eshopping.Models
 
         public void Edit(Item i)
         {
-            // The whole row is written back, as UserRepository.Edit does.
             de.Entry(i).State = EntityState.Modified;
             de.SaveChanges();
         }

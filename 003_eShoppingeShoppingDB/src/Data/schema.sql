@@ -4,8 +4,6 @@ CREATE TABLE dbo."Customers" ("CustomerID" text PRIMARY KEY, "ContactName" text)
 CREATE TABLE dbo."Orders" ("OrderID" serial PRIMARY KEY, "CustomerID" text);
 CREATE TABLE dbo."Order_Details" ("OrderID" int, "ProductID" int, PRIMARY KEY ("OrderID", "ProductID"));
 CREATE TABLE dbo."Products" ("ProductID" serial PRIMARY KEY, "ProductName" text);
-\copy dbo."Categories" ("CategoryName") FROM 'categories.csv' CSV
 \copy dbo."Customers" FROM 'customers.csv' CSV
 \copy dbo."Orders" ("CustomerID") FROM 'orders.csv' CSV
 \copy dbo."Products" ("ProductName") FROM 'products.csv' CSV
-\copy dbo."Order_Details" FROM 'order_details.csv' CSV
