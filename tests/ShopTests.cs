@@ -76,6 +76,8 @@ public class ShopPageTests
         Assert.Contains("Leather Tote", Get("Home/Search?Search=Leather"));
         Assert.DoesNotContain("Wool Coat", Get("Home/New?name=Bags"));
         Assert.Contains("Brown leather tote bag", Get("Home/Details/3"));
+        Assert.Contains("name=\"Password\"", Get("Admin/Watches"));
+        Post("Home/SignIn", "admin@shop.example", "<ADMIN_PASSWORD>");
         Assert.Contains("/Admin/New?name=Shoes", Get("Admin/Index"));
         Assert.Contains("Running Shoes", Get("Admin/New?name=Shoes"));
         Assert.Contains("Light running shoes", Get("Admin/Details/9"));

@@ -18,6 +18,11 @@ namespace Eshopping.Controllers
         }
 
         MyDataEntity de = new MyDataEntity();
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["AdminId"] == null)
+                filterContext.Result = RedirectToAction("Login", "Home");
+        }
         public ActionResult Index()
         {           
             ViewBag.Category = de.Categories.Select(y=> y).ToList();

@@ -4,6 +4,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Web;
+using System.Web.Configuration;
 using System.Web.Mvc;
 using System.Web.Routing;
 
@@ -41,9 +42,10 @@ namespace Eshopping.Controllers
             List<Category> list = repo.Get();
             ViewBag.Category = list;
             Account a = new Account();
+            string adminPassword = WebConfigurationManager.AppSettings["AdminPassword"] ?? "";
             try
             {
-                 a = de.Accounts.First(x => (x.Email == Email && x.Password == Password) || (Email == "admin@shop.example" && Password == "<ADMIN_PASSWORD>") );
+                 a = de.Accounts.First(x => (x.Email == Email && x.Password == Password) || (Email == "admin@shop.example" && Password == adminPassword) );
                 if (a.Email == Email && a.Password == Password)
                 {
                     Session["uname"] = a.Name;
@@ -52,7 +54,7 @@ namespace Eshopping.Controllers
 
                     return RedirectToAction("Index");
                 }
-                else if (Email == "admin@shop.example" && Password == "<ADMIN_PASSWORD>")
+                else if (Email == "admin@shop.example" && Password == adminPassword)
                 {
                     Session["email"] = Email;
                     Session["AdminId"] = 100;
