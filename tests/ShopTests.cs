@@ -113,6 +113,7 @@ public class ShopPageTests
         };
         Assert.Contains("Please choose a picture file.", signUp(new byte[] { 1, 2, 3 }));
         Assert.Contains("action=\"/Home/SignIn\"", signUp(File.ReadAllBytes("../../../001_Eshopping/src/images/bag.png")));
+        Assert.NotEqual("pw", new MyDataEntity().Accounts.Single(a => a.Email == email).Password);
         Assert.Equal("true", Get("Home/CheckUserName?Email=" + email));
 
         var image = Regex.Match(Post("Home/SignIn", email, "pw"), "/images/[0-9a-f]{32}\\.png").Value;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Web;
 using System.Web.Configuration;
 using System.Web.Mvc;
@@ -45,8 +46,8 @@ namespace Eshopping.Controllers
             string adminPassword = WebConfigurationManager.AppSettings["AdminPassword"] ?? "";
             try
             {
-                 a = de.Accounts.First(x => (x.Email == Email && x.Password == Password) || (Email == "admin@shop.example" && Password == adminPassword) );
-                if (a.Email == Email && a.Password == Password)
+                 a = de.Accounts.First(x => x.Email == Email || (Email == "admin@shop.example" && Password == adminPassword));
+                if (a.Email == Email && a.Password == Hash(Password, Convert.FromBase64String(a.Password.Split(':')[0])))
                 {
                     Session["uname"] = a.Name;
                     Session["image"] = a.Image;
@@ -61,7 +62,7 @@ namespace Eshopping.Controllers
                     return View("~/Views/Admin/Index.cshtml");
                 }
             }
-            catch(Exception e)
+            catch(InvalidOperationException e)
             {
                 Console.WriteLine("Error");
             }
@@ -98,6 +99,9 @@ namespace Eshopping.Controllers
             }
             if (ModelState.IsValid)
             {
+                byte[] salt = new byte[16];
+                new RNGCryptoServiceProvider().GetBytes(salt);
+                a.Password = Hash(a.Password, salt);
                 de.Accounts.Add(a);
                 de.SaveChanges();
                
@@ -124,6 +128,12 @@ namespace Eshopping.Controllers
             {
                 return null;
             }
+        }
+        // The salt, a colon, then the PBKDF2 hash.
+        private static string Hash(string password, byte[] salt)
+        {
+            using (var kdf = new Rfc2898DeriveBytes(password ?? "", salt, 10000))
+                return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(kdf.GetBytes(32));
         }
         public ActionResult SignOut()
         {
