@@ -83,7 +83,7 @@ public class ShopPageTests
         Assert.Contains("Light running shoes", Get("Admin/Details/9"));
         foreach (var page in new[] { "Watches", "Jewellery", "Clothes", "Shoes", "Bags" })
             Assert.Contains("/Admin/Details/", Get("Admin/" + page));
-        Assert.Contains("Empty cart", Get("Cart/Index"));
+        Assert.Contains("name=\"Password\"", Get("Cart/Index"));
         Assert.Equal("false", Get("Home/CheckUserName?Email=nobody@test.example"));
     }
 
@@ -118,6 +118,7 @@ public class ShopPageTests
 
         var image = Regex.Match(Post("Home/SignIn", email, "pw"), "/images/[0-9a-f]{32}\\.png").Value;
         Assert.NotEmpty(client.GetByteArrayAsync(image).Result);
+        Assert.Contains("Empty cart", Get("Cart/Index"));
         Get("Home/Details/2");
         Assert.Contains("Classic Gold Watch x 3: 1200", Post("Cart/AddCart"));
         Assert.Contains("Total: 1200", Post("Cart/BuyCart"));

@@ -18,6 +18,11 @@ namespace Eshopping.Controllers
         }
 
         MyDataEntity de = new MyDataEntity();
+        protected override void OnActionExecuting(ActionExecutingContext filterContext)
+        {
+            if (Session["Id"] == null)
+                filterContext.Result = RedirectToAction("Login", "Home");
+        }
       
         /// <summary>
         /// For Default Cart Page
