@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading.Tasks;
 using eShopping.Business;
 using eShopping.Business.IRepositoryServiceImpl;
 using eShopping.Entities.Entities;
@@ -44,6 +45,7 @@ public class BusinessTests
         customers.DeleteObject(customer);
         customers.SaveChanges();
         Assert.Null(customers.GetObject("TESTC"));
+        Assert.NotSame(GlobalObjects.DbSContext, Task.Factory.StartNew(() => GlobalObjects.DbSContext, TaskCreationOptions.LongRunning).Result);
     }
 
     [Fact]

@@ -8,17 +8,25 @@ namespace eShopping.Business
     public static class GlobalObjects
     {
         /// <summary>
-        /// One context shared by every repository, so tracked entities and pending changes are
-        /// shared across them.
+        /// One context a thread, shared by every repository on it, so tracked entities and pending
+        /// changes are shared across them.
         /// </summary>
-        public static DataServiceContext DbSContext;
-
-        static GlobalObjects()
+        public static DataServiceContext DbSContext
         {
-            DbSContext = new DataServiceContext(CommonVariables.DbServiceUrl);
-            // The handler runs before every request, so each one carries the Authorization header.
-            DbSContext.SendingRequest += OnSendingRequest;
+            get
+            {
+                if (context == null)
+                {
+                    context = new DataServiceContext(CommonVariables.DbServiceUrl);
+                    // The handler runs before every request, so each one carries the Authorization header.
+                    context.SendingRequest += OnSendingRequest;
+                }
+                return context;
+            }
         }
+
+        [ThreadStatic]
+        static DataServiceContext context;
 
         internal static void OnSendingRequest(object sender, SendingRequestEventArgs e)
         {
