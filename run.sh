@@ -8,12 +8,12 @@ case "$1" in
 db)
   pg_ctlcluster "$(ls /etc/postgresql | head -n 1)" main start 2>/dev/null || true
   echo "CREATE ROLE eshop LOGIN PASSWORD :'pw'" | runuser -u postgres -- psql -q -v pw=eshop 2>/dev/null || true
-  for pair in eshopping:001_Eshopping/src/App_Data northwind:003_eShoppingeShoppingDB/src/Data; do
+  for pair in eshopping:Eshopping/src/App_Data northwind:eShoppingDB/src/Data; do
     runuser -u postgres -- createdb -O eshop "${pair%%:*}" 2>/dev/null || continue
     (cd "${pair#*:}" && PGPASSWORD=eshop psql -h localhost -U eshop -d "${pair%%:*}" -v ON_ERROR_STOP=1 -q -f schema.sql)
   done ;;
 shop)
-  site=$here/001_Eshopping/src
+  site=$here/Eshopping/src
   echo "daemon off; pid $TMPDIR/nginx.pid; events {} http { server { listen 8080; root $site; location / {
     include /etc/nginx/fastcgi_params; fastcgi_param PATH_INFO \"\"; fastcgi_pass 127.0.0.1:9071;
     fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name; } } }" > "$TMPDIR/nginx.conf"
@@ -29,9 +29,9 @@ test)
   kill -- -$shop
   exit $status ;;
 service)
-  exec mono 003_eShoppingeShoppingDB/src/bin/Debug/eShoppingDB.exe ;;
+  exec mono eShoppingDB/src/bin/Debug/eShoppingDB.exe ;;
 example)
-  exec mono 002_eShoppingBusiness/example/bin/Debug/Example.exe ;;
+  exec mono eShoppingBusiness/example/bin/Debug/Example.exe ;;
 *)
   echo "usage: $0 db|test|shop|service|example" >&2
   exit 2 ;;

@@ -13,7 +13,7 @@ public class BusinessTests
 {
     static BusinessTests()
     {
-        var service = Process.Start(new ProcessStartInfo("mono", "../../../003_eShoppingeShoppingDB/src/bin/Debug/eShoppingDB.exe") { UseShellExecute = false, RedirectStandardOutput = true });
+        var service = Process.Start(new ProcessStartInfo("mono", "../../../eShoppingDB/src/bin/Debug/eShoppingDB.exe") { UseShellExecute = false, RedirectStandardOutput = true });
         service.StandardOutput.ReadLine();
         AppDomain.CurrentDomain.DomainUnload += (sender, e) => service.Kill();
     }

@@ -112,7 +112,7 @@ public class ShopPageTests
             return Post("Home/Account", form);
         };
         Assert.Contains("Please choose a picture file.", signUp(new byte[] { 1, 2, 3 }));
-        Assert.Contains("action=\"/Home/SignIn\"", signUp(File.ReadAllBytes("../../../001_Eshopping/src/images/bag.png")));
+        Assert.Contains("action=\"/Home/SignIn\"", signUp(File.ReadAllBytes("../../../Eshopping/src/images/bag.png")));
         Assert.NotEqual("pw", new MyDataEntity().Accounts.Single(a => a.Email == email).Password);
         Assert.Equal("true", Get("Home/CheckUserName?Email=" + email));
 
