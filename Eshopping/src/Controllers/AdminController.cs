@@ -25,7 +25,7 @@ namespace Eshopping.Controllers
         }
         public ActionResult Index()
         {           
-            ViewBag.Category = de.Categories.Select(y=> y).ToList();
+            ViewBag.Category = de.Categories.ToList();
             return View();
         }
         /// <summary>
@@ -81,9 +81,9 @@ namespace Eshopping.Controllers
         /// </summary>
         public ActionResult New(string name)
         {            
-            ViewBag.Category = de.Categories.Select(y => y).ToList();
+            ViewBag.Category = de.Categories.ToList();
 
-            List<Item> list = de.Items.Where(x => x.Category == name).ToList().Select(y => y).ToList();
+            List<Item> list = de.Items.Where(x => x.Category == name).ToList();
             
             return View(list);
         }
@@ -93,12 +93,12 @@ namespace Eshopping.Controllers
         /// </summary>
         public ActionResult Details(int id)
         {             
-             ViewBag.Category = de.Categories.Select(y => y).ToList();
-             Item list =repo.Details(id);
+             ViewBag.Category = de.Categories.ToList();
+             Item item =repo.Details(id);
  
-            Session["sId"] = list.Id;
+            Session["sId"] = item.Id;
 
-            return View(list);
+            return View(item);
         }
     }
 

@@ -70,7 +70,7 @@ namespace Eshopping.Controllers
             int accountId = Convert.ToInt32(Session["Id"]);
             List<Cart> cart = repo.ViewCart(accountId);
 
-            int sum = de.Carts.Where(x=> x.AccountID == accountId).ToList().Select(x => x.Price).ToList().Sum();
+            int sum = de.Carts.Where(x=> x.AccountID == accountId).ToList().Select(x => x.Price).Sum();
             ViewBag.Sum = sum;
 
             repo.EmptyCart(accountId);

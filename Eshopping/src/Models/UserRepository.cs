@@ -24,8 +24,7 @@ namespace Eshopping.Models
 
         public Account viewProfile(int id)
         {
-            Account a = de.Accounts.First(x => x.Id == id);
-            return a;
+            return de.Accounts.First(x => x.Id == id);
         }
 
         public List<Account> GetAll()
@@ -35,9 +34,7 @@ namespace Eshopping.Models
 
         public Account EditProfile(int id)
         {
-            Account a = de.Accounts.First(x => x.Id == id);
-
-            return a;
+            return de.Accounts.First(x => x.Id == id);
         }
 
         public void Edit(Account a)

@@ -34,8 +34,7 @@ namespace Eshopping.Models
         public List<WishList> ViewWishList(int id)
         {
             // Returns an empty list, not null, when the account has no wishes.
-            var results = de.WishLists.Where(x => x.AccountId == id).Select(y => y).ToList();
-            return results;
+            return de.WishLists.Where(x => x.AccountId == id).ToList();
         }
 
         public void Remove(int id)
@@ -50,9 +49,7 @@ namespace Eshopping.Models
         public WishList Buy(int id)
         {
             // Only looks up the row; it stays in the wish list.
-            WishList i = de.WishLists.First(x => x.Id == id);    
-
-            return i;
+            return de.WishLists.First(x => x.Id == id);
         }
     }
 }

@@ -19,11 +19,9 @@ namespace eShopping.Business.IRepositoryServiceImpl
         {
             // The orderby is sent to the service as part of the query, so customers arrive already
             // sorted by ContactName.
-            IOrderedQueryable<Customer> result =
-                from x in GlobalObjects.DbSContext.CreateQuery<Customer>(CommonVariables.CustomerEntitySet)
+            return from x in GlobalObjects.DbSContext.CreateQuery<Customer>(CommonVariables.CustomerEntitySet)
                 orderby x.ContactName
                 select x;
-            return result;
         }
 
         #region Implementation of ICustomersRepository
@@ -34,11 +32,9 @@ namespace eShopping.Business.IRepositoryServiceImpl
                 CommonVariables.OrdersEntitySet);
             // The filter goes into the request; an unknown ID gives an empty sequence, not an
             // error.
-            IQueryable<Order> result =
-                from x in cmd
+            return from x in cmd
                 where x.CustomerID == customerID
                 select x;
-            return result;
         }
 
         #endregion
@@ -51,10 +47,9 @@ namespace eShopping.Business.IRepositoryServiceImpl
                 CommonVariables.CustomerEntitySet);
             // SingleOrDefault returns null when no customer matches and throws if more than one
             // does.
-            Customer result = (from x in cmd
-                      where x.CustomerID == Id
-                      select x).SingleOrDefault();
-            return result;
+            return (from x in cmd
+                    where x.CustomerID == Id
+                    select x).SingleOrDefault();
         }
 
         public void AddObject(Customer obj)
