@@ -63,7 +63,7 @@ namespace Eshopping.App_Start
 
         private static void RegisterServices(IKernel kernel)
         {
-            kernel.Bind<IItemRespository>().To<ItemRepository>();
+            kernel.Bind<IItemRepository>().To<ItemRepository>();
             kernel.Bind<IUserRepository>().To<UserRepository>();
             kernel.Bind<IAdminRepository>().To<AdminRepository>();
             kernel.Bind<ICartRepository>().To<CartRepository>();

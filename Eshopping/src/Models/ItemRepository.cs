@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace Eshopping.Models
 {
-    public class ItemRepository : IItemRespository
+    public class ItemRepository : IItemRepository
     {
         MyDataEntity de = new MyDataEntity();
 

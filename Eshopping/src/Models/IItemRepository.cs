@@ -6,7 +6,7 @@ namespace Eshopping.Models
     /// <summary>
     /// Catalogue maintenance: add, delete, edit items and add categories.
     /// </summary>
-    public interface IItemRespository
+    public interface IItemRepository
     {
         void AddItem(Item i);
         void DeleteItem(int id);
